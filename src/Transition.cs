@@ -16,7 +16,7 @@ public class Transition : MonoBehaviour {
 
 	public IEnumerator FadeIn()
 	{
-		// t is shared, so FadeOut after a finished FadeIn exits at once unless t is reset.
+		// t is shared with FadeOut, which starts it again from 0.
 		while (t <= 1f)
 		{
 			camera.brightness = Mathf.Lerp(startBright, 1f, t);
@@ -27,6 +27,7 @@ public class Transition : MonoBehaviour {
 	}
 	public IEnumerator FadeOut()
 	{
+		t = 0;
 		while(t <= 1f)
 		{
 			camera.brightness = Mathf.Lerp(1f, startBright, t);

@@ -141,9 +141,9 @@ namespace UnityEngine
 
 		internal static void Send(GameObject g, string message, object arg)
 		{
-			foreach (MonoBehaviour b in g.dead ? new MonoBehaviour[0] : g.GetComponents<MonoBehaviour>())
+			if (!g.dead)
 			{
-				Call(b, message, arg);
+				Array.ForEach(g.GetComponents<MonoBehaviour>(), b => Call(b, message, arg));
 			}
 		}
 

@@ -88,22 +88,17 @@ namespace UnityEngine
 
 	public class WaitForFixedUpdate { }
 
-	// Positions follow the parent's place and turn; scale stays each object's own.
+	// Positions follow the parent's place; turn and scale stay each object's own.
 	public class Transform : Component
 	{
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		public Quaternion rotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		public Transform parent;
 		public Vector3 position
 		{
-			get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
-			set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
-		}
-		public Quaternion rotation
-		{
-			get => parent == null ? localRotation : parent.rotation * localRotation;
-			set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
+			get => parent == null ? localPosition : parent.position + localPosition;
+			set => localPosition = parent == null ? value : value - parent.position;
 		}
 		public Vector3 right => rotation * new Vector3(1, 0, 0);
 		public void Translate(Vector3 translation) => position += rotation * translation;

@@ -37,8 +37,6 @@ namespace UnityEngine
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 		float angle => 2 * MathF.Atan2(z, w);
 		public static Quaternion Euler(float x, float y, float z) => new Quaternion(0, 0, MathF.Sin(z * Mathf.Deg2Rad / 2), MathF.Cos(z * Mathf.Deg2Rad / 2));
-		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-		public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(0, 0, (a.angle + b.angle) * Mathf.Rad2Deg);
 		public static Vector3 operator *(Quaternion q, Vector3 v) => new Vector3(v.x * MathF.Cos(q.angle) - v.y * MathF.Sin(q.angle), v.x * MathF.Sin(q.angle) + v.y * MathF.Cos(q.angle), v.z);
 	}
 
@@ -56,7 +54,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = MathF.PI, Infinity = float.PositiveInfinity, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
+		public const float PI = MathF.PI, Infinity = float.PositiveInfinity, Deg2Rad = PI / 180;
 		public static float Abs(float f) => MathF.Abs(f);
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static float Clamp(float v, float min, float max) => MathF.Min(MathF.Max(v, min), max);

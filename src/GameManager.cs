@@ -24,14 +24,14 @@ public class GameManager : Singleton<GameManager> {
 
 	void Update () {
 		ui.text = enemiesLeft.ToString() + "/" + totalEnemies.ToString();
-		// Both checks run every frame, so a death on the last enemy's frame requests both scenes.
+		// A death on the last enemy's frame still counts as a win.
 		if (enemiesLeft <= 0)
 		{
 			SceneManager.LoadScene(nextScene);
 			// It is destroyed here because Instance marks it DontDestroyOnLoad.
 			Destroy(this.gameObject);
 		}
-		if (gameOver)
+		else if (gameOver)
 		{
 			SceneManager.LoadScene(reloadScene);
 			Destroy(this.gameObject);

@@ -17,7 +17,8 @@ public class PauseGame : MonoBehaviour {
 		}
 		if (Input.GetKeyDown("return"))
 		{
-			// Return loads the first scene in build order, even while paused.
+			// Return loads the first scene in build order, even while paused, with time running again.
+			Time.timeScale = 1;
 			SceneManager.LoadScene(0);
 		}
 	}

@@ -14,7 +14,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 			{
 				Destroy(FindObjectOfType<T>());
 			}
-			DontDestroyOnLoad(FindObjectOfType<T>());
+			DontDestroyOnLoad(instance);
 			return instance;
 		}
 	}

@@ -135,9 +135,8 @@ public class TurretBehavior : MonoBehaviour
         line.endWidth = 0.05f;
         line.material = aimLine;
 
-        // A ray that hits nothing has a null collider, so the shoot mask must always hit something
-        // within range.
-        if (hit.collider.tag == "Player")
+        // A ray that hits nothing has a null collider and is off target.
+        if (hit.collider != null && hit.collider.tag == "Player")
         {
             circleRend.color = Color.Lerp(Color.yellow, Color.red, framesOnTarget / (aimTime / Time.fixedDeltaTime));
             framesOnTarget++;

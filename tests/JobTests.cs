@@ -137,6 +137,8 @@ public class JobTests
 	[Fact]
 	public void J8_TurretFallsAndDies()
 	{
+		// Out of range, the aim ray hits nothing.
+		level.Turret.GetComponent<TurretBehavior>().range = 1;
 		level.TurretBase.transform.position = new Vector3(-6, 3, 0);
 		Host.Frame(20);
 		Assert.Equal(Color.gray, level.Turret.GetComponent<TurretBehavior>().circle.GetComponent<SpriteRenderer>().color);
@@ -195,8 +197,10 @@ public class JobTests
 		Hold("escape", 1);
 		Assert.False(level.PauseCanvas.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
+		Hold("escape", 1);
 		Hold("return", 1);
 		Assert.Equal("Menu", Host.Loaded);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

@@ -112,7 +112,7 @@ public class TurretBehavior : MonoBehaviour
                 baseCol.isTrigger = false;
                 baseRB.constraints = RigidbodyConstraints2D.None;
                 // Reduces gravity scale to its sign, +1 or -1; a zero scale divides by zero.
-                baseRB.gravityScale = baseRB.gravityScale /= Mathf.Abs(baseRB.gravityScale);
+                baseRB.gravityScale /= Mathf.Abs(baseRB.gravityScale);
                 line.enabled = false;
             }
         }
@@ -184,7 +184,7 @@ public class TurretBehavior : MonoBehaviour
     {
         yield return new WaitForSeconds(3);
         
-        GameObject ex = Instantiate((Resources.Load("Prefabs/Death") as GameObject), transform.position, new Quaternion(0, 0, 0, 0));
+        Instantiate(Resources.Load("Prefabs/Death") as GameObject, transform.position, new Quaternion(0, 0, 0, 0));
         // The base is destroyed separately, so it is a different object from the turret.
         Destroy(baseCol.gameObject);
         Destroy(gameObject);

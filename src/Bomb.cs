@@ -30,7 +30,7 @@ public class Bomb : MonoBehaviour
 
 	public void explode()
 	{
-		Explosion = (GameObject)Instantiate(explosion, transform.position, new Quaternion());
+		Explosion = Instantiate(explosion, transform.position, new Quaternion());
 		Destroy(this.gameObject);
 	}
 }

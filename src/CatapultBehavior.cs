@@ -43,7 +43,7 @@ public class CatapultBehavior : MonoBehaviour
 	public void createBomb()
 	{
 		GetComponent<AudioSource>().Play();
-		instancebomb = (GameObject)Instantiate(bomb, transform.position + shotPos + new Vector3(0,0.3f,0), new Quaternion());
+		instancebomb = Instantiate(bomb, transform.position + shotPos + new Vector3(0,0.3f,0), new Quaternion());
 		// The sign of the horizontal scale sets the throw direction, so a mirrored catapult fires
 		// the other way.
 		instancebomb.GetComponent<Rigidbody2D>().velocity = transform.right * transform.localScale.x * force;

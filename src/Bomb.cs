@@ -11,7 +11,7 @@ public class Bomb : MonoBehaviour
 	public bool isDisabled { get; set; }
 
 	GameObject explosion;
-	GameObject Explosion;
+	GameObject instanceExplosion;
 
 	void Start ()
 	{
@@ -30,7 +30,7 @@ public class Bomb : MonoBehaviour
 
 	public void explode()
 	{
-		Explosion = Instantiate(explosion, transform.position, new Quaternion());
+		instanceExplosion = Instantiate(explosion, transform.position, new Quaternion());
 		Destroy(this.gameObject);
 	}
 }

@@ -50,7 +50,7 @@ public class BubbleClass : MonoBehaviour
 		bubRb.gravityScale = 0;
 	}
 
-	public void ColorFLow()
+	public void ColorFlow()
 	{
 		// PingPong over one second fades the alpha between 0.4 and 0.6.
 		bubRend.color = Color.Lerp(bCol,pCol,Mathf.PingPong(Time.time, 1));

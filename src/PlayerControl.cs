@@ -43,7 +43,7 @@ public class PlayerControl : MonoBehaviour
 
 	void Update()
 	{
-		bubbler.ColorFLow();
+		bubbler.ColorFlow();
 
 		if (Input.GetButton("Right"))
 		{

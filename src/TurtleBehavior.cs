@@ -33,7 +33,7 @@ public class TurtleBehavior : MonoBehaviour
     float timer = .5f;
     
 
-    float timeTodie = 1f;
+    float timeToRecover = 1f;
     bool dying = false;
 
     // Use this for initialization
@@ -56,7 +56,7 @@ public class TurtleBehavior : MonoBehaviour
         if (!isDisabled)
         {
             move();
-            timeTodie = 1.0f;
+            timeToRecover = 1.0f;
         }
         else
         {
@@ -64,8 +64,8 @@ public class TurtleBehavior : MonoBehaviour
             // moving.
             if(checkGround())
             {
-                timeTodie -= Time.deltaTime;
-                if(timeTodie < 0)
+                timeToRecover -= Time.deltaTime;
+                if(timeToRecover < 0)
                 {
                     isDisabled = false;
                 }
